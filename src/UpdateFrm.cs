@@ -262,14 +262,14 @@ namespace UpadateSoft
                 FileStream sr = null;
                 ZipFile zipFile = null;
                 FileStream fileStream = null;
-                double num1 = 0;
-                double num2 = 0;
+                double extractedCount = 0;
+                double entryCount = 0;
                 try
                 {
                     //读取压缩文件(zip文件)，准备解压缩
                     sr = File.OpenRead(strZipFile);
                     zipFile = ZipFile.Read(new BufferedStream(sr));
-                    num2 = zipFile.Count;
+                    entryCount = zipFile.Count;
                     //解压缩zip文件
                     for (int i = 0; i < zipFile.Count; i++)
                     {
@@ -279,8 +279,8 @@ namespace UpadateSoft
                         {
                             string fileName = Path.GetFileNameWithoutExtension(strZipFile);
                             ze.Extract(strPath, ExtractExistingFileAction.OverwriteSilently);
-                            num1++;
-                            double val = num1 / num2 * 100;
+                            extractedCount++;
+                            double val = extractedCount / entryCount * 100;
                             val = Math.Round(val, 2);
                             this.backgroundWorker1.ReportProgress((int)val);
                         }
