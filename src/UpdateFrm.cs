@@ -261,7 +261,6 @@ namespace UpadateSoft
 
                 FileStream sr = null;
                 ZipFile zipFile = null;
-                FileStream fileStream = null;
                 double extractedCount = 0;
                 double entryCount = 0;
                 try
@@ -277,7 +276,6 @@ namespace UpadateSoft
                         //判断文件是否为空
                         if (ze.FileName != string.Empty)
                         {
-                            string fileName = Path.GetFileNameWithoutExtension(strZipFile);
                             ze.Extract(strPath, ExtractExistingFileAction.OverwriteSilently);
                             extractedCount++;
                             double val = extractedCount / entryCount * 100;
@@ -287,7 +285,7 @@ namespace UpadateSoft
                     }
                     blResult = true;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     blResult = false;
                 }
@@ -298,12 +296,6 @@ namespace UpadateSoft
                     {
                         sr.Close();
                         sr = null;
-                    }
-                    //如果文件对象不为空则关闭
-                    if (fileStream != null)
-                    {
-                        fileStream.Close();
-                        fileStream = null;
                     }
                     //如果压缩文件对象不为空则关闭
                     if (zipFile != null)
