@@ -162,11 +162,10 @@ namespace UpadateSoft
         /// </summary>
         private void AppUpdateFinish()
         {
-            string fileName = this.filePath;
             this.labSpeed.Visible = false;
-            if (File.Exists(fileName) && new FileInfo(fileName).Length == totalBytesToReceive)
+            if (File.Exists(filePath) && new FileInfo(filePath).Length == totalBytesToReceive)
             {
-                if (fileName.EndsWith("zip"))
+                if (filePath.EndsWith("zip"))
                 {
                     if (!this.backgroundWorker1.IsBusy)
                     {
@@ -181,11 +180,11 @@ namespace UpadateSoft
                         Application.Exit();
                     }
                 }
-                else if (fileName.EndsWith("exe"))
+                else if (filePath.EndsWith("exe"))
                 {
                     Process pro = new Process();
-                    pro.StartInfo.FileName = fileName;
-                    pro.StartInfo.WorkingDirectory = Path.GetDirectoryName(fileName);
+                    pro.StartInfo.FileName = filePath;
+                    pro.StartInfo.WorkingDirectory = Path.GetDirectoryName(filePath);
                     pro.StartInfo.CreateNoWindow = true;
                     pro.Start();
                     Application.Exit();
@@ -249,9 +248,8 @@ namespace UpadateSoft
         {
             //获取程序所在路径
             string strPath = Application.StartupPath + "\\autoupload";
-            string strZipFile = this.filePath;
             //判断压缩文件是否存在
-            if (File.Exists(strZipFile))
+            if (File.Exists(filePath))
             {
                 //如果文件存放目录不存在则创建目录
                 if (!Directory.Exists(strPath))
@@ -266,7 +264,7 @@ namespace UpadateSoft
                 try
                 {
                     //读取压缩文件(zip文件)，准备解压缩
-                    sr = File.OpenRead(strZipFile);
+                    sr = File.OpenRead(filePath);
                     zipFile = ZipFile.Read(new BufferedStream(sr));
                     entryCount = zipFile.Count;
                     //解压缩zip文件
@@ -325,7 +323,6 @@ namespace UpadateSoft
                 try
                 {
                     //启动文件
-                    string fileName = this.filePath;
                     string strPath = Application.StartupPath + "\\autoupload";
                     if (!System.IO.Directory.Exists(strPath)||blResult ==false)
                     {
@@ -336,11 +333,10 @@ namespace UpadateSoft
                     this.labTip.Text = LanguageHelper.Ins.GetValueFromText("正在替换文件");
                     CopyDirectory(strPath, oriProjectPath);
                     System.IO.Directory.Delete(strPath, true);
-                    fileName = oriProjectPath;
 
                     Process pro = new Process();
                     pro.StartInfo.FileName = "Hmi.exe";
-                    pro.StartInfo.WorkingDirectory = fileName;
+                    pro.StartInfo.WorkingDirectory = oriProjectPath;
                     pro.StartInfo.CreateNoWindow = true;
                     pro.Start();
 
