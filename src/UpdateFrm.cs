@@ -44,7 +44,7 @@ namespace UpadateSoft
                 catch (Exception)
                 {
                     MessageBox.Show(LanguageHelper.Ins.GetValueFromText("文件被占用"));
-                    Application.Exit();
+                    Environment.Exit(0);
                 }
             }
             if (Directory.Exists(Application.StartupPath + "\\autoupload"))
@@ -56,7 +56,7 @@ namespace UpadateSoft
                 catch (Exception)
                 {
                     MessageBox.Show(LanguageHelper.Ins.GetValueFromText("文件被占用"));
-                    Application.Exit();
+                    Environment.Exit(0);
                 }
             }
             UpdateFinish += AppUpdateFinish;
